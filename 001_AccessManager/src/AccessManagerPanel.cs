@@ -162,6 +162,9 @@ namespace AccessManager
 				// The entry is removed from both lists before Dispose, because Dispose raises
 				// sql_window_Closed, which also scans the list.
 				windows_lbx.Items.RemoveAt(index);
+				// Mono's ListBox keeps the selected index, not the item, when an earlier item goes.
+				if (index == 0 && windows_lbx.Items.Count > 0)
+					windows_lbx.SelectedIndex = 0;
 				tw.Dispose();
 			}
 			GC.Collect(); // Collect GC for resources
