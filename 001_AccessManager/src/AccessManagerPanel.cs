@@ -83,7 +83,7 @@ namespace AccessManager
 				{
 					// db is replaced only if the constructor returns, and the buttons are enabled
 					// only after that.
-					db = new Database.Database(my_login.GetConnectionString());
+					db = new Database.Database(my_login.GetServer(), my_login.GetUsername(), my_login.GetPassword());
 					PopulateTree();
 					file_txt.Text = my_login.GetUsername();
 					execute_btn.Enabled = true;

@@ -64,6 +64,16 @@ namespace AccessManager
 			return user_txt.Text;
 		}
 
+		public string GetServer()
+		{
+			return server_txt.Text;
+		}
+
+		public string GetPassword()
+		{
+			return password_txt.Text;
+		}
+
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
