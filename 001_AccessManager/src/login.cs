@@ -37,7 +37,12 @@ namespace AccessManager
 		{
 			if (server_txt.Text.Length > 0 && user_txt.Text.Length > 0 && password_txt.Text.Length > 0)
 				this.Close();
-			else MessageBox.Show("Missing information");
+			else
+			{
+				MessageBox.Show("Missing information");
+				// The button's DialogResult OK would close the dialog all the same.
+				this.DialogResult = DialogResult.None;
+			}
 		}
 
 		/// <summary>
