@@ -150,12 +150,12 @@ namespace Database
                     TreeNode table = new TreeNode(dt.Rows[i][0].ToString());
                     DataTable att;
                     TABLES.Nodes.Add(table);
-                    // Only the column set of the result is used, not its rows; each table costs
-                    // one query, so a schema with N tables runs N+1 queries. Single quotes are
+                    // Each row of the result is one column of the table; each table costs one
+                    // query, so a schema with N tables runs N+1 queries. Single quotes are
                     // doubled to keep the name inside the string literal.
                     att = this.ExecuteQuery("select * from user_tab_columns where table_name=upper('" + dt.Rows[i][0].ToString().Replace("'", "''") + "')");
-                    for (int j = 0; j < att.Columns.Count; j++)
-                        table.Nodes.Add(new TreeNode(att.Columns[j].Caption));
+                    for (int j = 0; j < att.Rows.Count; j++)
+                        table.Nodes.Add(new TreeNode(att.Rows[j]["column_name"].ToString()));
                     att = null;
                 }
                 list.Add(TABLES);
