@@ -231,9 +231,9 @@ namespace AccessManager
 		private string GetFileName(string File)
 		{
 			string FName;
-			// With no backslash, LastIndexOf gives -1, so the whole string is returned. For
-			// "C:\data\db.mdb" the start is 8 and the length 6, giving "db.mdb".
-			int FIndex = File.LastIndexOf("\\") + 1;
+			// With no directory separator, LastIndexOf gives -1, so the whole string is returned.
+			// For "/data/db.mdb" the start is 6 and the length 6, giving "db.mdb".
+			int FIndex = File.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 			int Len = File.Length - FIndex;
 			FName = File.Substring(FIndex, Len);
 			return FName;
