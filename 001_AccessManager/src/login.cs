@@ -40,7 +40,7 @@ namespace AccessManager
 			else
 			{
 				MessageBox.Show("Missing information");
-				// The button's DialogResult OK would close the dialog all the same.
+				// Else the button's DialogResult OK still reaches the panel, which logs in.
 				this.DialogResult = DialogResult.None;
 			}
 		}
