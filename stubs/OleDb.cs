@@ -18,10 +18,9 @@ namespace System.Data.OleDb
         private const string OracleViews =
             "create temp view if not exists user_tables as select upper(name) as table_name"
             + " from main.sqlite_master where type = 'table' and substr(name, 1, 7) <> 'sqlite_';"
-            + " create temp view if not exists user_tab_columns as select upper(t.name) as table_name,"
+            + " create temp view if not exists user_tab_columns as select t.table_name,"
             + " upper(c.name) as column_name, upper(c.type) as data_type"
-            + " from main.sqlite_master t, pragma_table_info(t.name) c"
-            + " where t.type = 'table' and substr(t.name, 1, 7) <> 'sqlite_'";
+            + " from user_tables t, pragma_table_info(t.table_name) c";
 
         internal readonly SqliteConnection Sqlite;
         private readonly string provider;
