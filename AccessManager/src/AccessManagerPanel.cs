@@ -239,7 +239,6 @@ namespace AccessManager
 			return FName;
 		}
 
-		#region Windows Form Designer generated code
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing )
@@ -452,7 +451,6 @@ namespace AccessManager
 			this.ResumeLayout(false);
 
 		}
-		#endregion
 		#endregion
 
 		/// <summary>
