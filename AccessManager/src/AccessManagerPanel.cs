@@ -177,8 +177,7 @@ namespace AccessManager
 			{
 				// With no window selected the lookup throws, and the catch shows that error.
 				sql_window tw = (sql_window) windows[windows_lbx.SelectedIndex];
-				int AffectedRows = 0;
-				AffectedRows = db.ExecuteCommand(tw.sql_txt.Text);
+				int AffectedRows = db.ExecuteCommand(tw.sql_txt.Text);
 				MessageBox.Show(AffectedRows.ToString() + " rows were affected.");
 				SetTitle(tw);
 			}
@@ -230,13 +229,11 @@ namespace AccessManager
 
 		private string GetFileName(string File)
 		{
-			string FName;
 			// With no directory separator, LastIndexOf gives -1, so the whole string is returned.
 			// For "/data/db.mdb" the start is 6 and the length 6, giving "db.mdb".
 			int FIndex = File.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 			int Len = File.Length - FIndex;
-			FName = File.Substring(FIndex, Len);
-			return FName;
+			return File.Substring(FIndex, Len);
 		}
 
 		protected override void Dispose( bool disposing )
