@@ -91,6 +91,11 @@ namespace Tests
                 ((sql_window)windows[0]).Dispose();
                 Assert.Equal(new[] { kept }, windows.ToArray());
                 Assert.Single(Field<ListBox>(panel, "windows_lbx").Items);
+                Click(panel, "newtab_btn_Click");
+                ((sql_window)windows[1]).Dispose();
+                Click(panel, "closetab_btn_Click");
+                Assert.Equal(new[] { kept }, windows.ToArray());
+                Assert.False(((sql_window)kept).IsDisposed);
                 ((sql_window)kept).Dispose();
             }
         }
