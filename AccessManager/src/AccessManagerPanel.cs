@@ -148,7 +148,7 @@ namespace AccessManager
 		private void closetab_btn_Click(object sender, System.EventArgs e)
 		{
 			// A window closed directly leaves nothing selected, and then nothing is closed here.
-			if (windows_lbx.Items.Count > 0 && windows_lbx.SelectedIndex >= 0)
+			if (windows_lbx.SelectedIndex >= 0)
 			{
 				// The index is read before the selection moves. Selecting the first of three moves
 				// the selection to 1, and that item becomes 0 after the removal.
